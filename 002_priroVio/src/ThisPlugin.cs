@@ -220,7 +220,7 @@ namespace priroVio
         #region Livelli
 
 
-        [CommandMethod("COMSPLUGINS", "priroVio", CommandFlags.Session)]
+        [CommandMethod("priroVio", "COMSPLUGINS", CommandFlags.Session)]
         public void comsal_show()
         {
             //Instantiate PaletteSet
