@@ -277,6 +277,7 @@ namespace priroVio
 
                 m_ucLivelli = new ucLevels();
                 m_PaletteSet.Add("Levels", m_ucLivelli);
+                m_ucLivelli.ReadLevelGroups(Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument);
             }
             m_PaletteSet.Visible = true;
         }

@@ -235,6 +235,7 @@ namespace priroVio
                 m_ucLivelli = new ucLevels();
 
                 m_PaletteSet.Add("Levels", m_ucLivelli);
+                m_ucLivelli.ReadLevelGroups(Application.DocumentManager.MdiActiveDocument);
             }
 
             m_PaletteSet.Visible = true;
