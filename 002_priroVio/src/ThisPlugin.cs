@@ -236,6 +236,7 @@ namespace priroVio
 
                 m_PaletteSet.Add("Levels", m_ucLivelli);
                 m_ucLivelli.ReadLevelGroups(Application.DocumentManager.MdiActiveDocument);
+                CheckTheme();
             }
 
             m_PaletteSet.Visible = true;
