@@ -35,7 +35,7 @@ namespace Autodesk.AutoCAD
         static bool s_interactive, s_endOfInput, s_cancelled;
         static int s_busy, s_drawings;
 
-        public static bool HasQuit { get; private set; }
+        static bool s_quit;
 
         public static int Main(string[] args)
         {
@@ -72,7 +72,7 @@ namespace Autodesk.AutoCAD
         // Runs what the plug-in sent, then the typed lines, while no command or prompt is under way.
         static void RunPending()
         {
-            while (s_busy == 0 && !HasQuit)
+            while (s_busy == 0 && !s_quit)
             {
                 string line = null;
                 lock (s_input)
@@ -101,7 +101,7 @@ namespace Autodesk.AutoCAD
             s_commands.Clear();
             s_instances.Clear();
             s_drawings = 0;
-            HasQuit = false;
+            s_quit = false;
             Session = new Session(SettingsFile);
         }
 
@@ -252,7 +252,7 @@ namespace Autodesk.AutoCAD
                 s_busy--;
                 Session.IsQuiescent = s_busy == 0;
             }
-            if (HasQuit && s_interactive)
+            if (s_quit && s_interactive)
             {
                 Out.WriteLine();
                 WinForms.Application.Exit();
@@ -363,7 +363,7 @@ namespace Autodesk.AutoCAD
                         break;
                     }
                 case "QUIT":
-                    HasQuit = true;
+                    s_quit = true;
                     if (Session.BeginQuit != null)
                         Session.BeginQuit(null, EventArgs.Empty);
                     break;
