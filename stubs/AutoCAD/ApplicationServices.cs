@@ -65,13 +65,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
     public class SystemVariableChangedEventArgs : EventArgs
     {
-        public SystemVariableChangedEventArgs(string name, bool changed)
-        {
-            Name = name;
-            Changed = changed;
-        }
+        public SystemVariableChangedEventArgs(string name) { Name = name; }
         public string Name { get; private set; }
-        public bool Changed { get; private set; }
     }
     public delegate void SystemVariableChangedEventHandler(object sender, SystemVariableChangedEventArgs e);
 

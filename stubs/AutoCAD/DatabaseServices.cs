@@ -11,7 +11,7 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    public enum OpenMode { ForRead = 0, ForWrite = 1, ForNotify = 2 }
+    public enum OpenMode { ForRead = 0, ForWrite = 1 }
 
     public struct Handle
     {
@@ -33,8 +33,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             m_handle = handle;
         }
         public Handle Handle { get { return new Handle(m_handle); } }
-        public bool IsNull { get { return m_db == null; } }
-        public Database Database { get { return m_db; } }
         internal DBObject GetObject() { return m_db == null ? null : m_db.Find(m_handle); }
 
         public bool Equals(ObjectId other) { return m_db == other.m_db && m_handle == other.m_handle; }
@@ -55,7 +53,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public IEnumerator GetEnumerator() { return m_ids.GetEnumerator(); }
     }
 
-    public abstract class DBObject : IDisposable
+    public abstract class DBObject
     {
         internal Database m_db;
         internal long m_handle;
@@ -64,8 +62,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId Id { get { return ObjectId; } }
         public Handle Handle { get { return new Handle(m_handle); } }
         public ObjectId OwnerId { get; internal set; }
-        public Database Database { get { return m_db; } }
-        public void Dispose() { }
     }
 
     public abstract class Entity : DBObject
@@ -73,7 +69,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>Set by Highlight; the host's LIST shows it.</summary>
         internal bool IsHighlighted { get; private set; }
         public void Highlight() { IsHighlighted = true; }
-        public void Unhighlight() { IsHighlighted = false; }
     }
 
     public class AttributeDefinition : Entity
@@ -198,13 +193,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public object Value { get; private set; }
     }
 
-    public class ResultBuffer : IDisposable
+    public class ResultBuffer
     {
         readonly List<TypedValue> m_values;
         public ResultBuffer(params TypedValue[] values) { m_values = new List<TypedValue>(values); }
         public TypedValue[] AsArray() { return m_values.ToArray(); }
         internal void Add(TypedValue value) { m_values.Add(value); }
-        public void Dispose() { }
     }
 
     public class Xrecord : DBObject
@@ -273,8 +267,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId BlockTableId { get; private set; }
         public ObjectId NamedObjectsDictionaryId { get; private set; }
         public TransactionManager TransactionManager { get; private set; }
-        /// <summary>The file last read or written.</summary>
-        public string Filename { get; internal set; }
 
         public event DatabaseIOEventHandler BeginSave;
         public event ObjectEventHandler ObjectOpenedForModify;
@@ -314,7 +306,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void ReadDwgFile(string fileName, FileShare mode, bool allowCPConversion, string password)
         {
             DwgFile.Read(this, fileName);
-            Filename = fileName;
         }
         public void CloseInput(bool closeFile) { }
 
@@ -324,7 +315,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (BeginSave != null)
                 BeginSave(this, new DatabaseIOEventArgs(fileName));
             DwgFile.Write(this, fileName);
-            Filename = fileName;
         }
 
         /// <summary>Makes (or remakes) the block definition blockName of the source's model space.</summary>

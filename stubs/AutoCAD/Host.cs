@@ -32,6 +32,7 @@ namespace Autodesk.AutoCAD
         static readonly Queue<string> s_input = new Queue<string>(), s_sent = new Queue<string>();
         static readonly Dictionary<string, MethodInfo> s_commands = new Dictionary<string, MethodInfo>();
         static readonly Dictionary<string, object> s_instances = new Dictionary<string, object>();
+        static readonly HashSet<string> s_pluginFolders = new HashSet<string>();
         static bool s_interactive, s_endOfInput, s_cancelled;
         static int s_busy, s_drawings;
 
@@ -109,13 +110,9 @@ namespace Autodesk.AutoCAD
         public static void Load(string assemblyPath)
         {
             Assembly assembly = Assembly.LoadFrom(Path.GetFullPath(assemblyPath));
-            // The plug-in's own dependencies are found beside it, whatever version it names.
-            string folder = Path.GetDirectoryName(assembly.Location);
-            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
-            {
-                string file = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
-                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
-            };
+            if (s_pluginFolders.Count == 0)
+                AppDomain.CurrentDomain.AssemblyResolve += ResolveBesidePlugins;
+            s_pluginFolders.Add(Path.GetDirectoryName(assembly.Location));
             foreach (Type type in assembly.GetTypes())
                 foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance))
                     foreach (CommandMethodAttribute command in method.GetCustomAttributes(typeof(CommandMethodAttribute), false))
@@ -123,6 +120,18 @@ namespace Autodesk.AutoCAD
             foreach (Type type in assembly.GetTypes())
                 if (typeof(IExtensionApplication).IsAssignableFrom(type) && !type.IsAbstract)
                     ((IExtensionApplication)Activator.CreateInstance(type)).Initialize();
+        }
+
+        // A plug-in's own dependencies are found beside it, whatever version it names.
+        static Assembly ResolveBesidePlugins(object sender, ResolveEventArgs e)
+        {
+            foreach (string folder in s_pluginFolders)
+            {
+                string file = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                if (File.Exists(file))
+                    return Assembly.LoadFrom(file);
+            }
+            return null;
         }
 
         /// <summary>Runs one command line, then the commands that it sent to the command line.</summary>
@@ -356,10 +365,9 @@ namespace Autodesk.AutoCAD
                         string variable = words.Length > 1 ? words[1].ToUpperInvariant() : "";
                         if (words.Length < 3 || !Session.Variables.ContainsKey(variable))
                             throw new ArgumentException("SETVAR name value, with a known variable");
-                        object old = Session.Variables[variable];
-                        Session.Variables[variable] = Convert.ChangeType(words[2], old.GetType(), inv);
+                        Session.Variables[variable] = Convert.ChangeType(words[2], Session.Variables[variable].GetType(), inv);
                         if (Session.SystemVariableChanged != null)
-                            Session.SystemVariableChanged(null, new SystemVariableChangedEventArgs(variable, !old.Equals(Session.Variables[variable])));
+                            Session.SystemVariableChanged(null, new SystemVariableChangedEventArgs(variable));
                         break;
                     }
                 case "QUIT":

@@ -22,14 +22,11 @@ namespace Autodesk.AutoCAD.Runtime
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class CommandMethodAttribute : Attribute
     {
-        public CommandMethodAttribute(string globalName) : this(null, globalName, CommandFlags.Modal) { }
         public CommandMethodAttribute(string groupName, string globalName, CommandFlags flags)
         {
-            GroupName = groupName;
             GlobalName = globalName;
             Flags = flags;
         }
-        public string GroupName { get; private set; }
         public string GlobalName { get; private set; }
         public CommandFlags Flags { get; private set; }
     }
