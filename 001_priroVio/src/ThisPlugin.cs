@@ -262,7 +262,7 @@ namespace priroVio
 #endregion
 
 #region Commands
-        [CommandMethod("priroVio", "COMSPLUGINS", CommandFlags.Session)]
+        [CommandMethod("COMSPLUGINS", "priroVio", CommandFlags.Session)]
         public void comsal_show()
         {
             // The palette and its control are built once and reused; later calls only show it

@@ -220,7 +220,7 @@ namespace priroVio
         #region Livelli
 
 
-        [CommandMethod("priroVio", "COMSPLUGINS", CommandFlags.Session)]
+        [CommandMethod("COMSPLUGINS", "priroVio", CommandFlags.Session)]
         public void comsal_show()
         {
             //Instantiate PaletteSet

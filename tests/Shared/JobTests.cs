@@ -25,16 +25,17 @@ namespace priroVio.Tests
         }
 
         [Fact]
-        public void Comsplugins_BuildsThePaletteOnceAndShowsItAgain()
+        public void PriroVio_BuildsThePaletteOnceAndShowsItAgain()
         {
             Acad.Start(PaletteHidden);
             Assert.Null(ThisPlugin.m_PaletteSet);
+            Assert.Contains("Unknown command", Acad.Run("COMSPLUGINS"));
 
-            Acad.Run("COMSPLUGINS");
+            Acad.Run("priroVio");
             var palette = ThisPlugin.m_PaletteSet;
             Assert.True(palette.Visible);
             palette.Visible = false;
-            Acad.Run("_comsplugins");
+            Acad.Run("_PRIROVIO");
             Assert.Same(palette, ThisPlugin.m_PaletteSet);
             Assert.True(palette.Visible);
         }
