@@ -159,6 +159,9 @@ namespace priroVio
             String szRes = szDefault;
             try
             {
+                // The value is cast only after both sections are closed, so a cast that throws
+                // leaves neither open.
+                object oRes = szDefault;
                 IConfigurationSection cs = Application.UserConfigurationManager.OpenGlobalSection();
                 if (cs != null)
                 {
@@ -169,11 +172,12 @@ namespace priroVio
                     }
                     if (ic != null)
                     {
-                        szRes = (String)ic.ReadProperty(szKey, szDefault);
+                        oRes = ic.ReadProperty(szKey, szDefault);
                         ic.Close();
                     }
                     cs.Close();
                 }
+                szRes = (String)oRes;
             }
             catch { }
 
@@ -189,6 +193,7 @@ namespace priroVio
             Boolean bRes = bDefault;
             try
             {
+                object oRes = bDefault;
                 IConfigurationSection cs = Application.UserConfigurationManager.OpenGlobalSection();
                 if (cs != null)
                 {
@@ -199,11 +204,12 @@ namespace priroVio
                     }
                     if (ic != null)
                     {
-                        bRes = (Boolean)ic.ReadProperty(szKey, bDefault);
+                        oRes = ic.ReadProperty(szKey, bDefault);
                         ic.Close();
                     }
                     cs.Close();
                 }
+                bRes = (Boolean)oRes;
             }
             catch { }
 
@@ -220,6 +226,7 @@ namespace priroVio
             Double dRes = dDefault;
             try
             {
+                object oRes = dDefault;
                 IConfigurationSection cs = Application.UserConfigurationManager.OpenGlobalSection();
                 if (cs != null)
                 {
@@ -230,11 +237,12 @@ namespace priroVio
                     }
                     if (ic != null)
                     {
-                        dRes = (Double)ic.ReadProperty(szKey, dDefault);
+                        oRes = ic.ReadProperty(szKey, dDefault);
                         ic.Close();
                     }
                     cs.Close();
                 }
+                dRes = (Double)oRes;
             }
             catch { }
 

@@ -119,11 +119,12 @@ namespace priroVio
                     // ReadDwgFile opens the file shared for reading, and CloseInput(true) loads it
                     // fully so the file is released before Insert copies its contents in as a
                     // block named after the file.
-                    Database freezedwg = new Database(false, true);
-                    freezedwg.ReadDwgFile(sFilePath, FileShare.Read, true, "");
-                    freezedwg.CloseInput(true);
-                    testdwg.Insert(blkname, freezedwg, false);
-                    freezedwg.Dispose();
+                    using (Database freezedwg = new Database(false, true))
+                    {
+                        freezedwg.ReadDwgFile(sFilePath, FileShare.Read, true, "");
+                        freezedwg.CloseInput(true);
+                        testdwg.Insert(blkname, freezedwg, false);
+                    }
                     testTrans.Commit();
                 }
                 catch
@@ -225,7 +226,7 @@ namespace priroVio
             // current client width, keeping horizontal scrolling unneeded.
             ucLevelGroup newGroup = new ucLevelGroup(cli);
             newGroup.CreateControl();
-            newGroup.CreateGraphics();
+            newGroup.CreateGraphics().Dispose();
             newGroup.Width = MyGrpPanel.ClientSize.Width;
             // Spaces are replaced so the control name is a single token; two block names differing
             // only by space versus underscore get the same control name.
