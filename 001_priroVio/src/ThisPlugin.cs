@@ -127,13 +127,17 @@ namespace priroVio
                         DocumentLockMode.Write,
                         "pritevelLevelRebuild", "pritevelLevelRebuild", false);
 
-                // This runs while the write lock is held, so the refreshed level values are
-                // written before the file is written.
-                csLivelli.DoLevelRebuild(doc, false);
-
-                //unlock the document
-                acLckDoc.Dispose();
-
+                try
+                {
+                    // This runs while the write lock is held, so the refreshed level values are
+                    // written before the file is written.
+                    csLivelli.DoLevelRebuild(doc, false);
+                }
+                finally
+                {
+                    //unlock the document, also when the rebuild failed
+                    acLckDoc.Dispose();
+                }
             }
             catch (System.Exception ex)
             {

@@ -129,17 +129,24 @@ namespace priroVio
                 {
                     // The source drawing is read into a separate database with no document
                     // attached, then inserted as a block definition named after the file.
-                    Database sourceDb = new Database( false, true );
-                    sourceDb.ReadDwgFile( pathname, System.IO.FileShare.Read, true, "" );
-                    sourceDb.CloseInput( true );
-                    //
-                    db.Insert( blockname, sourceDb, false );
-                    sourceDb.Dispose();
+                    using( Database sourceDb = new Database( false, true ) )
+                    {
+                        sourceDb.ReadDwgFile( pathname, System.IO.FileShare.Read, true, "" );
+                        sourceDb.CloseInput( true );
+                        //
+                        db.Insert( blockname, sourceDb, false );
+                    }
                     tr.Commit();
                 }
-                catch
+                catch( System.Exception ex )
                 {
-                    // do nothing
+                    // A file that can't be read or inserted is reported, and no group is added.
+                    doc.Editor.WriteMessage( "\n*** Unexpected error: " + ex.Message + " ***\n" );
+                    if( doc.LockMode( true ) != DocumentLockMode.NotLocked )
+                    {
+                        doclock.Dispose();
+                    }
+                    return;
                 }
                 finally
                 {
@@ -244,7 +251,7 @@ csTools.ActivateEditor();
         {
             ucLevelGroup item = new ucLevelGroup( cli );
             item.CreateControl();
-            item.CreateGraphics();
+            item.CreateGraphics().Dispose();
             // The width is set once here; the layout engine later resizes it to the panel width
             // minus the margins.
             item.Width = MyGrpPanel.ClientSize.Width;

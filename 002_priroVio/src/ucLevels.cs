@@ -106,9 +106,9 @@ namespace priroVio
             AcAp.DocumentLock doclock = doc.LockDocument(
                 AcAp.DocumentLockMode.Write, "add_level_group", "add_level_group", true);
             
-            // The block is inserted only when the file still exists; the group is registered and
-            // stored with the drawing either way, and a failed read or insert is swallowed so the
-            // commit is skipped and the database is left untouched.
+            // The block is inserted only when the file still exists, and the group is registered
+            // and stored with the drawing even when it doesn't; a failed read or insert is
+            // reported, skips the commit and adds no group.
             if (File.Exists(sFilePath))
             {
                 Database testdwg = doc.Database;
@@ -127,8 +127,12 @@ namespace priroVio
                     }
                     testTrans.Commit();
                 }
-                catch
+                catch (System.Exception ex)
                 {
+                    doc.Editor.WriteMessage("\n*** Unexpected error: " + ex.Message + " ***\n");
+                    if (doc.LockMode(true) != AcAp.DocumentLockMode.NotLocked)
+                        doclock.Dispose();
+                    return;
                 }
                 finally
                 {

@@ -1,6 +1,7 @@
 // One test for each job of the plug-in, run through the stand-in host as AutoCAD would run it.
 using System.Text.RegularExpressions;
 using Autodesk.AutoCAD;
+using Autodesk.AutoCAD.ApplicationServices;
 using Xunit;
 
 namespace priroVio.Tests
@@ -55,6 +56,10 @@ namespace priroVio.Tests
             Acad.Run("SAVE " + Acad.Dir + "/saved.dwg");
             Acad.Run("CLOSE");
             Acad.Run("OPEN " + Acad.Dir + "/saved.dwg");
+            Assert.Equal(new[] { "MARK" }, Acad.Rows());
+
+            // A file that is no drawing is reported, and no group is listed for it.
+            Assert.Contains("Unexpected error", Acad.Click("btnGroupAdd", Acad.Write("BAD.dwg", "not a drawing\n")));
             Assert.Equal(new[] { "MARK" }, Acad.Rows());
         }
 
@@ -113,6 +118,11 @@ namespace priroVio.Tests
             Acad.Start(null, Acad.Plan);
             Acad.Run("SAVE " + Acad.Dir + "/saved.dwg");
             Assert.Contains("ATTRIB QUOTA +3.50", Acad.Read("saved.dwg"));
+
+            // A rebuild that fails (the group's reference is an attribute, 22) still unlocks the drawing.
+            Acad.Run("OPEN " + Acad.Write("badref.dwg", Acad.Markers + Acad.Groups(Acad.Group("LEVEL", "22"))));
+            Assert.Contains("Unexpected error", Acad.Run("SAVE"));
+            Assert.Equal(DocumentLockMode.NotLocked, Application.DocumentManager.MdiActiveDocument.LockMode(true));
         }
 
         [Fact]
