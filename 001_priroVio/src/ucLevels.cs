@@ -270,7 +270,9 @@ csTools.ActivateEditor();
                     csSettings.liv_LastFolder, // Default folder
                     "dwg", // Default Extension
                     "AutoCAD Drawing File", // Dialog name
-                    (Autodesk.AutoCAD.Windows.OpenFileDialog.OpenFileDialogFlags)336 );
+                    Autodesk.AutoCAD.Windows.OpenFileDialog.OpenFileDialogFlags.DefaultIsFolder |
+                    Autodesk.AutoCAD.Windows.OpenFileDialog.OpenFileDialogFlags.DoNotTransferRemoteFiles |
+                    Autodesk.AutoCAD.Windows.OpenFileDialog.OpenFileDialogFlags.NoShellExtensions );
 
             if( openFileDialog1.ShowDialog() != System.Windows.Forms.DialogResult.OK )
             {
