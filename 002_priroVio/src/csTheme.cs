@@ -46,8 +46,7 @@ namespace priroVio
              if (ctrl is Button)
             {
                 Button ctl = ctrl as Button;
-                // These literals have the same values as _dark_border and _light_border.
-                ctl.FlatAppearance.BorderColor = bDark ? Color.FromArgb(230, 230, 230) : Color.FromArgb(82, 82, 82);
+                ctl.FlatAppearance.BorderColor = bDark ? _dark_border : _light_border;
             }
             
 
