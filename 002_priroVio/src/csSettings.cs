@@ -10,6 +10,7 @@ using System;
 
 using Autodesk.AutoCAD.ApplicationServices.Core;
 using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Runtime;
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace priroVio
@@ -34,7 +35,7 @@ namespace priroVio
         public static Boolean liv_PlusPrefix = true;
         public static Boolean liv_HalfPrec = false;
         public static Boolean liv_AutoAlign = true;
-        public static Int32 liv_Units = 2;
+        public static Int32 liv_Units = (Int32)DistanceUnitFormat.Decimal;
         public static Double liv_ScaleFactor = 1.0;
 
 
@@ -47,13 +48,13 @@ namespace priroVio
             Boolean bRes = true;
             IConfigurationSection cs = Application.UserConfigurationManager.OpenGlobalSection();
             IConfigurationSection ic = null;
-            if (cs.ContainsSubsection("Applications\\priroVio"))
+            if (cs.ContainsSubsection(ThisPlugin.THISPLUGIN_SECTION))
             {
-                ic = cs.OpenSubsection("Applications\\priroVio");
+                ic = cs.OpenSubsection(ThisPlugin.THISPLUGIN_SECTION);
             }
             else
             {
-                ic = cs.CreateSubsection("Applications\\priroVio");
+                ic = cs.CreateSubsection(ThisPlugin.THISPLUGIN_SECTION);
             }
 
             // With no subsection nothing is read, and the fields keep their current values.
@@ -104,13 +105,13 @@ namespace priroVio
             IConfigurationSection cs = Application.UserConfigurationManager.OpenGlobalSection();
             IConfigurationSection ic = null;
             
-            if (cs.ContainsSubsection("Applications\\priroVio"))
+            if (cs.ContainsSubsection(ThisPlugin.THISPLUGIN_SECTION))
             {
-                ic = cs.OpenSubsection("Applications\\priroVio");
+                ic = cs.OpenSubsection(ThisPlugin.THISPLUGIN_SECTION);
             }
             else
             {
-                ic = cs.CreateSubsection("Applications\\priroVio");
+                ic = cs.CreateSubsection(ThisPlugin.THISPLUGIN_SECTION);
             }
 
             if (ic == null)
@@ -166,9 +167,9 @@ namespace priroVio
                 if (cs != null)
                 {
                     IConfigurationSection ic = null;
-                    if (cs.ContainsSubsection("Applications\\priroVio"))
+                    if (cs.ContainsSubsection(ThisPlugin.THISPLUGIN_SECTION))
                     {
-                        ic = cs.OpenSubsection("Applications\\priroVio");
+                        ic = cs.OpenSubsection(ThisPlugin.THISPLUGIN_SECTION);
                     }
                     if (ic != null)
                     {
@@ -198,9 +199,9 @@ namespace priroVio
                 if (cs != null)
                 {
                     IConfigurationSection ic = null;
-                    if (cs.ContainsSubsection("Applications\\priroVio"))
+                    if (cs.ContainsSubsection(ThisPlugin.THISPLUGIN_SECTION))
                     {
-                        ic = cs.OpenSubsection("Applications\\priroVio");
+                        ic = cs.OpenSubsection(ThisPlugin.THISPLUGIN_SECTION);
                     }
                     if (ic != null)
                     {
@@ -231,9 +232,9 @@ namespace priroVio
                 if (cs != null)
                 {
                     IConfigurationSection ic = null;
-                    if (cs.ContainsSubsection("Applications\\priroVio"))
+                    if (cs.ContainsSubsection(ThisPlugin.THISPLUGIN_SECTION))
                     {
-                        ic = cs.OpenSubsection("Applications\\priroVio");
+                        ic = cs.OpenSubsection(ThisPlugin.THISPLUGIN_SECTION);
                     }
                     if (ic != null)
                     {
@@ -262,9 +263,9 @@ namespace priroVio
                 if (cs != null)
                 {
                     IConfigurationSection ic = null;
-                    if (cs.ContainsSubsection("Applications\\priroVio"))
+                    if (cs.ContainsSubsection(ThisPlugin.THISPLUGIN_SECTION))
                     {
-                        ic = cs.OpenSubsection("Applications\\priroVio");
+                        ic = cs.OpenSubsection(ThisPlugin.THISPLUGIN_SECTION);
                     }
                     if (ic != null)
                     {
@@ -294,9 +295,9 @@ namespace priroVio
                 if (cs != null)
                 {
                     IConfigurationSection ic = null;
-                    if (cs.ContainsSubsection("Applications\\priroVio"))
+                    if (cs.ContainsSubsection(ThisPlugin.THISPLUGIN_SECTION))
                     {
-                        ic = cs.OpenSubsection("Applications\\priroVio");
+                        ic = cs.OpenSubsection(ThisPlugin.THISPLUGIN_SECTION);
                     }
                     if (ic != null)
                     {
@@ -325,9 +326,9 @@ namespace priroVio
                 if (cs != null)
                 {
                     IConfigurationSection ic = null;
-                    if (cs.ContainsSubsection("Applications\\priroVio"))
+                    if (cs.ContainsSubsection(ThisPlugin.THISPLUGIN_SECTION))
                     {
-                        ic = cs.OpenSubsection("Applications\\priroVio");
+                        ic = cs.OpenSubsection(ThisPlugin.THISPLUGIN_SECTION);
                     }
                     if (ic != null)
                     {
