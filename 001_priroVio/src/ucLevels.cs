@@ -52,9 +52,9 @@ namespace priroVio
                 List<csLevelInfo> tempList = csDictionary.GetLevelInfoList( doc, tr, "pritevel_" );
                 if( tempList != null )
                 {
-                    foreach( csLevelInfo tList in tempList )
+                    foreach( csLevelInfo cli in tempList )
                     {
-                        AddLevelGroupToList( tList );
+                        AddLevelGroupToList( cli );
                     }
                 }
             }
@@ -155,8 +155,7 @@ namespace priroVio
             }
 
             // Add a new list item AT THE END
-            csLevelInfo cli;
-            cli = new csLevelInfo();
+            csLevelInfo cli = new csLevelInfo();
             cli.m_blk_name = blockname;
             cli.m_full_path = pathname;
             AddLevelGroupToList( cli );
@@ -222,8 +221,7 @@ csTools.ActivateEditor();
                     }
                     if( !bDuplicate )
                     {
-                        csLevelInfo cli;
-                        cli = new csLevelInfo();
+                        csLevelInfo cli = new csLevelInfo();
                         cli.m_blk_name = blkname;
                         // Picked groups store no file path, unlike groups added from a file.
                         AddLevelGroupToList( cli );

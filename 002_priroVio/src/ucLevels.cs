@@ -111,21 +111,21 @@ namespace priroVio
             // reported, skips the commit and adds no group.
             if (File.Exists(sFilePath))
             {
-                Database testdwg = doc.Database;
-                Transaction testTrans = testdwg.TransactionManager.StartTransaction();
+                Database db = doc.Database;
+                Transaction trans = db.TransactionManager.StartTransaction();
                 try
                 {
                     // A side database with no default objects and no document attached;
                     // ReadDwgFile opens the file shared for reading, and CloseInput(true) loads it
                     // fully so the file is released before Insert copies its contents in as a
                     // block named after the file.
-                    using (Database freezedwg = new Database(false, true))
+                    using (Database sourceDb = new Database(false, true))
                     {
-                        freezedwg.ReadDwgFile(sFilePath, FileShare.Read, true, "");
-                        freezedwg.CloseInput(true);
-                        testdwg.Insert(blkname, freezedwg, false);
+                        sourceDb.ReadDwgFile(sFilePath, FileShare.Read, true, "");
+                        sourceDb.CloseInput(true);
+                        db.Insert(blkname, sourceDb, false);
                     }
-                    testTrans.Commit();
+                    trans.Commit();
                 }
                 catch (System.Exception ex)
                 {
@@ -136,7 +136,7 @@ namespace priroVio
                 }
                 finally
                 {
-                    testTrans.Dispose();
+                    trans.Dispose();
                 }
             }
 
